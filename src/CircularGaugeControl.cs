@@ -95,7 +95,7 @@ namespace CircularGaugeControl
         public static readonly DependencyProperty IsGlasReflectionProperty = DependencyProperty.Register("IsGlasReflection", typeof(Visibility), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
         public static readonly DependencyProperty ValueTextColorProperty = DependencyProperty.Register("ValueTextColor", typeof(Color), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
         public static readonly DependencyProperty ElementFontFamilyProperty = DependencyProperty.Register("ElementFontFamily", typeof(FontFamily), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
-        public static readonly DependencyProperty GaugeOffsetProperty = DependencyProperty.Register("GaugeOffsett", typeof(double), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
+        public static readonly DependencyProperty GaugeOffsetProperty = DependencyProperty.Register("GaugeOffset", typeof(double), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
 
         // CLR Properties
         public double GaugeRadius
@@ -445,6 +445,9 @@ namespace CircularGaugeControl
             SmallFrame = this.GetTemplateChild("SmallFrame") as Canvas;
             LargeFrame = this.GetTemplateChild("LargeFrame") as Canvas;
             GlasReflection = this.GetTemplateChild("GlasReflection") as Canvas;
+
+            // Adjustments
+            internalCurrentValue = Math.Max(MinValue, Math.Min(MaxValue, CurrentValue));
 
             // Draw gauge elements
             DrawRange();
