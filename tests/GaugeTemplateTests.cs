@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -40,7 +41,7 @@ namespace CircularGaugeControl.Tests
         public void TemplateHoldsEveryDeclaredPart()
         {
             Type gauge = library.GetType("CircularGaugeControl.CircularGaugeControl");
-            var parts = gauge.GetCustomAttributesData().Where(a => a.AttributeType.Name == "TemplatePartAttribute").ToList();
+            List<CustomAttributeData> parts = gauge.GetCustomAttributesData().Where(a => a.AttributeType.Name == "TemplatePartAttribute").ToList();
             Assert.NotEmpty(parts);
 
             XElement template = style.Descendants().Single(e => e.Name.LocalName == "ControlTemplate");
@@ -69,8 +70,8 @@ namespace CircularGaugeControl.Tests
             using (Stream stream = library.GetManifestResourceStream("CircularGaugeControl.g.resources"))
             using (ResourceReader reader = new ResourceReader(stream))
             {
-                var keys = new List<string>();
-                var entry = reader.GetEnumerator();
+                List<string> keys = new List<string>();
+                IDictionaryEnumerator entry = reader.GetEnumerator();
                 while (entry.MoveNext())
                     keys.Add((string)entry.Key);
                 Assert.Contains("themes/generic.baml", keys);
