@@ -57,7 +57,7 @@ namespace CircularGaugeControl
         public static readonly DependencyProperty GaugeMiddlePlateProperty = DependencyProperty.Register("GaugeMiddlePlate", typeof(double), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
         public static readonly DependencyProperty TicksShapeProperty = DependencyProperty.Register("TicksShape", typeof(Shape), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
         public static readonly DependencyProperty IsReversedProperty = DependencyProperty.Register("IsReversed", typeof(bool), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
-        public static readonly DependencyProperty LabelRotationModeProperty = DependencyProperty.Register("LabelRotationMode", typeof(LabelRotationMode), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
+        public static readonly DependencyProperty LabelRotationModeProperty = DependencyProperty.Register("ScaleLabelRotationMode", typeof(LabelRotationMode), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
         public static readonly DependencyProperty PointerStyleProperty = DependencyProperty.Register("PointerStyle", typeof(NeedleStyle), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
         public static readonly DependencyProperty PointerSizeProperty = DependencyProperty.Register("PointerSize", typeof(Size), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
         public static readonly DependencyProperty MajorTicksShapeProperty = DependencyProperty.Register("MajorTicksShape", typeof(TickShape), typeof(CircularGaugeControl), new PropertyMetadata(OnBackgroundPropertyChanged));
@@ -431,6 +431,16 @@ namespace CircularGaugeControl
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(CircularGaugeControl), new FrameworkPropertyMetadata(typeof(CircularGaugeControl)));
         }
+
+        public CircularGaugeControl()
+        {
+            // Redraw what changed while hidden
+            IsVisibleChanged += (s, e) =>
+            {
+                OnCurrentValueChanged(e);
+                OnBackgroundChanged(e);
+            };
+        }
         
         public override void OnApplyTemplate()
         {
@@ -551,7 +561,7 @@ namespace CircularGaugeControl
             Point endOuterSectorPoint = GetCircumferencePoint(GetAngleByValue(MaxValue - 0.0001), ScaleRadius);
             bool isLargeArc = Math.Abs(GetAngleByValue(MaxValue - 0.0001) - GetAngleByValue(MinValue)) > 180.0;
             if (!IsReversed)
-                DrawSegment(endOuterSectorPoint, endInnerSectorPoint, startInnerSectorPoint, startOuterSectorPoint, isLargeArc, ScaleBackgroundBrush, ScaleRadius, MajorTickSize.Height);
+                DrawSegment(startOuterSectorPoint, startInnerSectorPoint, endInnerSectorPoint, endOuterSectorPoint, isLargeArc, ScaleBackgroundBrush, ScaleRadius, MajorTickSize.Height);
             else
                 DrawSegment(startOuterSectorPoint, startInnerSectorPoint, endInnerSectorPoint, endOuterSectorPoint, isLargeArc, ScaleBackgroundBrush, ScaleRadius, MajorTickSize.Height);
 
