@@ -589,12 +589,12 @@ namespace CircularGaugeControl
                 // Text value = minimum + tick * (difference between Maximum and Minimum value) / (number of ticks)
                 
                 if (IsReversed)
-                    label.Text = Math.Round(MaxValue - (double)i * valueSteps, ScaleValuePrecision).ToString();
+                    label.Text = Math.Round(MaxValue - i * valueSteps, ScaleValuePrecision).ToString();
                 else
-                    label.Text = Math.Round(MinValue + (double)i * valueSteps, ScaleValuePrecision).ToString();
+                    label.Text = Math.Round(MinValue + i * valueSteps, ScaleValuePrecision).ToString();
 
                 // Angle calculation
-                double a = ScaleStartAngle + (double)i * angleSteps;
+                double a = ScaleStartAngle + i * angleSteps;
                 double angle = a * Math.PI / 180;
                 if ((a == ScaleStartAngle) && (ScaleSweepAngle == 360))
                 { label.Text = ""; }
@@ -967,8 +967,8 @@ namespace CircularGaugeControl
         private Point GetCircumferencePoint(double angle, double radius)
         {
             double tempAngle = angle * Math.PI / 180;
-            double tempX = (double)GaugeRadius + radius * Math.Cos(tempAngle);
-            double tempY = (double)GaugeRadius - GaugeOffset + radius * Math.Sin(tempAngle);
+            double tempX = GaugeRadius + radius * Math.Cos(tempAngle);
+            double tempY = GaugeRadius - GaugeOffset + radius * Math.Sin(tempAngle);
             Point value = new Point(tempX, tempY);
             return value;
         }
@@ -997,7 +997,7 @@ namespace CircularGaugeControl
             if (IsReversed)
                 value = MinValue + ((MaxValue - MinValue) * (360 - angle) / ScaleSweepAngle);
             else
-                value = MinValue + ((MaxValue - MinValue) * ((double)(angle) / (ScaleSweepAngle)));
+                value = MinValue + ((MaxValue - MinValue) * (angle / ScaleSweepAngle));
             return value;
         }
 
