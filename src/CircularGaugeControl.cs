@@ -943,7 +943,7 @@ namespace CircularGaugeControl
                         SmallFrame.Visibility = Visibility.Hidden;
                         LargeFrame.Visibility = Visibility.Hidden;
                         Point valueFrameOffsetVector = GetPointByAngleAndRadius(new Point(0, 0), value, ValueRadius);
-                        translate = new TranslateTransform(valueFrameOffsetVector.X, GetPointByAngleAndRadius(new Point(0, 0), value, ValueRadius).Y);
+                        translate = new TranslateTransform(valueFrameOffsetVector.X, valueFrameOffsetVector.Y);
                     }; break;
 
                 case TextFrameStyle.SmallFrame:
@@ -969,14 +969,12 @@ namespace CircularGaugeControl
             double tempAngle = angle * Math.PI / 180;
             double tempX = GaugeRadius + radius * Math.Cos(tempAngle);
             double tempY = GaugeRadius - GaugeOffset + radius * Math.Sin(tempAngle);
-            Point value = new Point(tempX, tempY);
-            return value;
+            return new Point(tempX, tempY);
         }
 
         internal double GetRelativeValue(double value)
         {
-            double relVal = (value - MinValue) / (MaxValue - MinValue);
-            return relVal;
+            return (value - MinValue) / (MaxValue - MinValue);
         }
 
         internal double GetAngleByValue(double value)
