@@ -547,7 +547,7 @@ namespace CircularGaugeControl
 
             scaleGrid.Children.Clear();
 
-            double dummyAngle = 0;
+            double labelAngle = 0;
             
             // Calculate angle and value steps between ticks
             double angleSteps = ScaleSweepAngle / MajorTicksCount;
@@ -607,13 +607,13 @@ namespace CircularGaugeControl
 
                 // Position of label and thier transformation
                 if (ScaleLabelRotationMode == LabelRotationMode.Automatic)
-                    dummyAngle = ((a % 360) > 180) ? 90 + a : 270 + a;
+                    labelAngle = ((a % 360) > 180) ? 90 + a : 270 + a;
                 else if (ScaleLabelRotationMode == LabelRotationMode.SurroundIn)
-                    dummyAngle = (270 + a) % 360;
+                    labelAngle = (270 + a) % 360;
                 else if (ScaleLabelRotationMode == LabelRotationMode.SurroundOut)
-                    dummyAngle = (90 + a) % 360;
+                    labelAngle = (90 + a) % 360;
                 TransformGroup labelTransform = new TransformGroup();
-                labelTransform.Children.Add(new RotateTransform(dummyAngle, ScaleLabelSize.Width / 2, ScaleLabelSize.Height / 2));
+                labelTransform.Children.Add(new RotateTransform(labelAngle, ScaleLabelSize.Width / 2, ScaleLabelSize.Height / 2));
                 labelTransform.Children.Add(new TranslateTransform(ScaleLabelRadius * Math.Cos(angle), ScaleLabelRadius * Math.Sin(angle) - GaugeOffset));
                 label.RenderTransform = labelTransform;
 
@@ -894,8 +894,8 @@ namespace CircularGaugeControl
             
             valueGrid.Children.Clear();
             
-            double value = (ScaleStartAngle - (ScaleSweepAngle + ScaleStartAngle) % 360) / 2 + ScaleStartAngle + ScaleSweepAngle;
-            if (ScaleStartAngle + ScaleSweepAngle < 360) value += 180;
+            double valueAngle = (ScaleStartAngle - (ScaleSweepAngle + ScaleStartAngle) % 360) / 2 + ScaleStartAngle + ScaleSweepAngle;
+            if (ScaleStartAngle + ScaleSweepAngle < 360) valueAngle += 180;
             TranslateTransform translate = new TranslateTransform();
             
             // Create wrapper Panel
@@ -942,7 +942,7 @@ namespace CircularGaugeControl
                     {
                         SmallFrame.Visibility = Visibility.Hidden;
                         LargeFrame.Visibility = Visibility.Hidden;
-                        Point valueFrameOffsetVector = GetPointByAngleAndRadius(new Point(0, 0), value, ValueRadius);
+                        Point valueFrameOffsetVector = GetPointByAngleAndRadius(new Point(0, 0), valueAngle, ValueRadius);
                         translate = new TranslateTransform(valueFrameOffsetVector.X, valueFrameOffsetVector.Y);
                     }; break;
 
@@ -950,13 +950,13 @@ namespace CircularGaugeControl
                     {
                         SmallFrame.Visibility = Visibility.Visible;
                         LargeFrame.Visibility = Visibility.Hidden;
-                        translate = new TranslateTransform(0, GetPointByAngleAndRadius(new Point(0, 0), value, ValueRadius).Y);
+                        translate = new TranslateTransform(0, GetPointByAngleAndRadius(new Point(0, 0), valueAngle, ValueRadius).Y);
                     }; break;
                 case TextFrameStyle.LargeFrame:
                     {
                         LargeFrame.Visibility = Visibility.Visible;
                         SmallFrame.Visibility = Visibility.Hidden;
-                        translate = new TranslateTransform(0, GetPointByAngleAndRadius(new Point(0, 0), value, ValueRadius + 5).Y);
+                        translate = new TranslateTransform(0, GetPointByAngleAndRadius(new Point(0, 0), valueAngle, ValueRadius + 5).Y);
                     }; break;
 
             }
